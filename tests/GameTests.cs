@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// One test a game: played from its start to the stars screen with a wrong pick, answering from what
+/// the game says and shows.
+/// </summary>
+public class GameTests
+{
+    [Fact]
+    public void DwarfGameFindsEveryDwarfInBothRoundsAndCountsOneMistake()
+    {
+        using Play play = new Play("DwarfGame");
+        DwarfGame.DwarfColor[] colours = GameObject.Find("DwarfGame").GetComponent<DwarfGame>().predefColors;
+        List<string> heard = play.Do("wait 3.2");
+        bool wrong = false;
+        while (!play.Host.Done)
+        {
+            List<string> asked = Play.Sounds(heard).Where(s => s.EndsWith("_SHIRT") || s.EndsWith("_PANTS") || s.EndsWith("_SHOES")).ToList();
+            List<string> fitting = Enumerable.Range(1, 7).Select(i => "dwarf" + i).Where(d => asked.All(a =>
+            {
+                DwarfGame.DwarfColor c = colours.First(k => k.name == a.Split('_')[0]);
+                return Play.Seen(d + "_" + a.Split('_')[1].ToLower()).EndsWith("tint=" + new Color(c.red, c.green, c.blue));
+            })).ToList();
+            Assert.Single(fitting);
+            if (!wrong)
+            {
+                string other = Enumerable.Range(1, 7).Select(i => "dwarf" + i).First(d => d != fitting[0]);
+                Assert.Contains("bad click!", play.Do("click " + other, "click " + other));
+                wrong = true;
+            }
+            heard = play.Do("click " + fitting[0], "wait 4.5");
+        }
+        Assert.Equal("StarsView: answers=42 bad=1", play.Stars());
+    }
+}
