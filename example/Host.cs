@@ -18,6 +18,7 @@ public class Host
     public static readonly Dictionary<string, Action<Scene>> Games = new Dictionary<string, Action<Scene>>
     {
         ["DwarfGame"] = DwarfScene.Build,
+        ["AnimalsAndRooms"] = AnimalsAndRoomsScene.Build,
     };
 
     public bool Done { get; private set; }

@@ -35,4 +35,35 @@ public class GameTests
         }
         Assert.Equal("StarsView: answers=42 bad=1", play.Stars());
     }
+
+    [Fact]
+    public void AnimalsAndRoomsPlaysItsThreeLevelsAndCountsOneMistake()
+    {
+        using Play play = new Play("AnimalsAndRooms");
+        Dictionary<string, string> rooms = new Dictionary<string, string>
+        {
+            ["bed"] = "bedroom", ["pillow"] = "bedroom", ["sofa"] = "livingroom", ["tv"] = "livingroom",
+            ["armchair"] = "livingroom", ["pot"] = "kitchen", ["plate"] = "kitchen", ["bathtub"] = "bathroom",
+        };
+        List<string> heard = play.Do("wait 1.2");
+        bool wrong = false;
+        while (!play.Host.Done)
+        {
+            string asked = Play.Sounds(heard).Last(s => s != "bg" && s != "good" && s != "bad");
+            string button = Assert.Single(Play.Showing("lvl", asked));
+            if (!wrong)
+            {
+                string other = Play.Showing("lvl", null).First(b => b != button);
+                Assert.Equal(new[] { "bad" }, Play.Sounds(play.Do("click " + other, "click " + other)));
+                wrong = true;
+            }
+            heard = play.Do("click " + button);
+            if (rooms.ContainsKey(asked))
+            {
+                heard = play.Do("click room_" + rooms[asked]);
+            }
+            heard = play.Do("wait 3");
+        }
+        Assert.Equal("StarsView: answers=60 bad=1", play.Stars());
+    }
 }

@@ -57,6 +57,14 @@ public sealed class Play : IDisposable
         return Host.Look().FirstOrDefault(l => l.StartsWith(name + " ("));
     }
 
+    /// <summary>
+    /// The names of the active objects whose name starts so and that show that look (any look for null).
+    /// </summary>
+    public static List<string> Showing(string prefix, string look)
+    {
+        return Host.Look().Where(l => l.StartsWith(prefix) && (look == null || l.Split(' ').Contains("shows=" + look))).Select(l => l.Split(' ')[0]).ToList();
+    }
+
     public string Stars()
     {
         return output.ToString().Split('\n').Select(l => l.TrimEnd('\r')).Last(l => l.StartsWith("StarsView:"));
