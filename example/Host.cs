@@ -19,6 +19,7 @@ public class Host
     {
         ["DwarfGame"] = DwarfScene.Build,
         ["AnimalsAndRooms"] = AnimalsAndRoomsScene.Build,
+        ["BooringPuzzleLevelManager"] = BooringPuzzleScene.Build,
     };
 
     public bool Done { get; private set; }

@@ -228,7 +228,7 @@ public class BooringPuzzleLevel : MonoBehaviour
             countRandom = new Randomizer(1, 10, false);
 
             foreach(int u in usedIndex) {
-                countRandom.randomRule.addBlock(askedFrame.activeElements.Count);
+                countRandom.randomRule.addBlock(u);
             }
 
             foreach (PuzzleFrame f in frames) {

@@ -66,4 +66,47 @@ public class GameTests
         }
         Assert.Equal("StarsView: answers=60 bad=1", play.Stars());
     }
+
+    static int CountIn(string frame, string what, string look)
+    {
+        float x = float.Parse(Play.Seen(frame).Split('(', ',')[1], System.Globalization.CultureInfo.InvariantCulture);
+        return Host.Look().Count(l => l.StartsWith(what + " (") && (look == null || l.EndsWith("shows=" + look))
+            && System.Math.Abs(float.Parse(l.Split('(', ',')[1], System.Globalization.CultureInfo.InvariantCulture) - x) < 2);
+    }
+
+    [Fact]
+    public void BooringPuzzleLevelManagerPlaysBothRoundsAndLightsTheHoveredFrame()
+    {
+        using Play play = new Play("BooringPuzzleLevelManager");
+        List<string> heard = play.Do("wait 1.2");
+        foreach (string hovered in new[] { "easy_frame1", "easy_frame3" })
+        {
+            play.Do("hover " + hovered);
+            Assert.Equal(new[] { hovered + "_lit" }, Host.Look().Where(l => l.Contains("_lit ")).Select(l => l.Split(' ')[0]));
+        }
+        bool wrong = false;
+        List<string> easyCounts = new List<string>();
+        while (!play.Host.Done)
+        {
+            List<string> voice = Play.Sounds(heard).Where(s => s != "bad" && s != "puzzleDone").ToList();
+            string[] asked = voice.Last().Split('_');
+            string level = GameObject.Find("easy") != null ? "easy_frame" : "hard_frame";
+            List<string> frames = Enumerable.Range(1, 3).Select(i => level + i).ToList();
+            easyCounts.AddRange(asked.Where(a => asked.Length == 2 && asked[1] == "flower").Take(1));
+            string frame = asked.Length == 2 && asked[1] == "flower"
+                ? Assert.Single(frames, f => CountIn(f, "flower", null) == int.Parse(asked[0]))
+                : asked.Length == 3
+                ? Assert.Single(frames, f => CountIn(f, "balloon", null) == 1 && CountIn(f, "balloon", asked[2] + "_balloon") == 1)
+                : Assert.Single(frames, f => CountIn(f, "balloon", null) == int.Parse(voice[^2]) && CountIn(f, "balloon", voice.Last()) == int.Parse(voice[^2]));
+            if (!wrong)
+            {
+                string other = frames.First(f => f != frame);
+                Assert.Equal(new[] { "bad" }, Play.Sounds(play.Do("click " + other, "click " + other)));
+                wrong = true;
+            }
+            heard = play.Do("click " + frame, "wait 3.5");
+        }
+        Assert.Equal("StarsView: answers=36 bad=1", play.Stars());
+        Assert.Equal(6, easyCounts.Distinct().Count());
+    }
 }

@@ -20,11 +20,13 @@ namespace UnityEngine
             Time.time += dt;
             Time.deltaTime = dt;
             Physics2D.Step(dt);
-            List<Component> live = Live();
-            foreach (Component c in live.Where(c => !c.started))
+            foreach (Component c in Live().Where(c => !c.started))
             {
-                c.started = true;
-                Send(c, "Start");
+                if (Runs(c))
+                {
+                    c.started = true;
+                    Send(c, "Start");
+                }
             }
             Live().ForEach(c => Send(c, "Update"));
             var due = scheduled.Where(s => s.due <= Time.time).OrderBy(s => s.due).FirstOrDefault();
@@ -52,8 +54,12 @@ namespace UnityEngine
 
         static List<Component> Live()
         {
-            return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components)
-                .Where(c => c.awake && !(c is Behaviour b && !b.enabled)).ToList();
+            return objects.SelectMany(g => g.components).Where(Runs).ToList();
+        }
+
+        static bool Runs(Component c)
+        {
+            return c.awake && c.gameObject.activeInHierarchy && !(c is Behaviour b && !b.enabled);
         }
 
         internal static void Activate(GameObject root)
@@ -86,7 +92,7 @@ namespace UnityEngine
 
         internal static void Send(Component c, string message, params object[] args)
         {
-            if (c.destroyed)
+            if (c.destroyed || (message.EndsWith("Update") && !Runs(c)))
             {
                 return;
             }
