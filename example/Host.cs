@@ -20,6 +20,7 @@ public class Host
         ["DwarfGame"] = DwarfScene.Build,
         ["AnimalsAndRooms"] = AnimalsAndRoomsScene.Build,
         ["BooringPuzzleLevelManager"] = BooringPuzzleScene.Build,
+        ["CasperTheShopliftingGhost"] = CasperScene.Build,
     };
 
     public bool Done { get; private set; }

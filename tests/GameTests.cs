@@ -109,4 +109,27 @@ public class GameTests
         Assert.Equal("StarsView: answers=36 bad=1", play.Stars());
         Assert.Equal(6, easyCounts.Distinct().Count());
     }
+
+    [Fact]
+    public void CasperTheShopliftingGhostBasketsFiveItemsAndCountsOneMistake()
+    {
+        using Play play = new Play("CasperTheShopliftingGhost");
+        List<string> heard = play.Do("wait 1.2");
+        bool wrong = false;
+        while (!play.Host.Done)
+        {
+            string asked = Play.Sounds(heard).Last(s => s != "bg" && s != "cheer" && s != "oops");
+            string item = Assert.Single(Play.Showing("item", asked));
+            if (!wrong)
+            {
+                string other = Play.Showing("item", null).First(i => i != item);
+                Assert.Equal(new[] { "oops" }, Play.Sounds(play.Do("click " + other, "click " + other)));
+                Assert.Contains("shows=casper_sad", Play.Seen("casper"));
+                wrong = true;
+            }
+            heard = play.Do("click " + item, "wait 2.2");
+            Assert.StartsWith(item + " (0, -5)", Play.Seen(item));
+        }
+        Assert.Equal("StarsView: answers=20 bad=1", play.Stars());
+    }
 }

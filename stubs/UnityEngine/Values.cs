@@ -42,7 +42,7 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
 
-        public override string ToString() => $"({x:0.##}, {y:0.##})";
+        public override string ToString() => "(" + Mathf.Text(x) + ", " + Mathf.Text(y) + ")";
     }
 
     public struct Quaternion
@@ -66,13 +66,15 @@ namespace UnityEngine
         public static bool operator !=(Color x, Color y) => !(x == y);
         public override bool Equals(object other) => other is Color c && this == c;
         public override int GetHashCode() => HashCode.Combine(r, g, b, a);
-        public override string ToString() => $"({r:0.##}, {g:0.##}, {b:0.##})";
+        public override string ToString() => "(" + Mathf.Text(r) + ", " + Mathf.Text(g) + ", " + Mathf.Text(b) + ")";
     }
 
     public static class Mathf
     {
         public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
         public static float Clamp(float value, float min, float max) => Math.Min(Math.Max(value, min), max);
+
+        internal static string Text(float value) => (Math.Round(value, 2) + 0.0).ToString(System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public static class Random
