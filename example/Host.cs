@@ -21,6 +21,7 @@ public class Host
         ["AnimalsAndRooms"] = AnimalsAndRoomsScene.Build,
         ["BooringPuzzleLevelManager"] = BooringPuzzleScene.Build,
         ["CasperTheShopliftingGhost"] = CasperScene.Build,
+        ["FishiesLevelManager"] = FishiesScene.Build,
     };
 
     public bool Done { get; private set; }
@@ -38,15 +39,13 @@ public class Host
         string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         switch (words.FirstOrDefault())
         {
-            case "click":
-                MouseTo(words[1]);
+            case "click" when MouseTo(words[1]):
                 Input.SetMouseButton(0, true);
                 Frame();
                 Input.SetMouseButton(0, false);
                 Frame();
                 break;
-            case "hover":
-                MouseTo(words[1]);
+            case "hover" when MouseTo(words[1]):
                 Frame();
                 break;
             case "drag":
@@ -74,6 +73,8 @@ public class Host
                 Look().ForEach(Console.WriteLine);
                 break;
             case null:
+            case "click":
+            case "hover":
                 break;
             default:
                 Console.WriteLine("unknown command: " + line);
@@ -81,15 +82,16 @@ public class Host
         }
     }
 
-    void MouseTo(string name)
+    static bool MouseTo(string name)
     {
         GameObject target = GameObject.Find(name);
         if (target == null)
         {
             Console.WriteLine("no active object named " + name);
-            return;
+            return false;
         }
         Input.mousePosition = target.transform.position;
+        return true;
     }
 
     public void Frame()

@@ -132,4 +132,47 @@ public class GameTests
         }
         Assert.Equal("StarsView: answers=20 bad=1", play.Stars());
     }
+
+    [Fact]
+    public void FishiesLevelManagerPlaysCardAndLineRoundsAndCountsAWrongCardAndAFailedLine()
+    {
+        using Play play = new Play("FishiesLevelManager");
+        List<string> heard = play.Do("wait 0.5");
+        string animal = null;
+        bool wrongCard = false, failedLine = false;
+        while (!play.Host.Done)
+        {
+            animal = Play.Sounds(heard).LastOrDefault(s => FishiesScene.Animals.Contains(s)) ?? animal;
+            if (GameObject.Find("cards") != null)
+            {
+                string card = Assert.Single(Play.Showing("card", animal));
+                if (!wrongCard)
+                {
+                    string other = Play.Showing("card", null).First(c => c != card);
+                    Assert.Equal(new[] { "cardBad" }, Play.Sounds(play.Do("click " + other, "click " + other)));
+                    wrongCard = true;
+                }
+                heard = play.Do("click " + card, "wait 0.5");
+                continue;
+            }
+            Assert.Contains("shows=" + animal, Play.Seen("animal"));
+            string[] fish = Host.Look().Where(l => l.StartsWith("fish")).Select(l => Play.Point(l.Split(' ')[0])).ToArray();
+            if (!failedLine)
+            {
+                heard = play.Do("drag " + Play.Point("animal") + " " + Play.Point("rock1"), "click play", "wait 4");
+                Assert.Equal(new[] { "cardBad", "roundBad" }, Play.Sounds(heard));
+                failedLine = true;
+                heard = play.Do("wait 1.2");
+                continue;
+            }
+            heard = play.Do("drag " + Play.Point("animal") + " " + string.Join(" ", fish), "click play", "wait 0.5", "click stop");
+            string paused = Play.Seen("animal");
+            play.Do("wait 1");
+            Assert.Equal(paused, Play.Seen("animal"));
+            heard.AddRange(play.Do("click play", "wait 3"));
+            heard.AddRange(play.Do("wait 1.2"));
+            Assert.Equal(new[] { "pick", "pick", "pick", "roundGood" }, Play.Sounds(heard).Take(4));
+        }
+        Assert.Equal("StarsView: answers=20 bad=2", play.Stars());
+    }
 }

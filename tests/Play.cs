@@ -62,7 +62,15 @@ public sealed class Play : IDisposable
     /// </summary>
     public static List<string> Showing(string prefix, string look)
     {
-        return Host.Look().Where(l => l.StartsWith(prefix) && (look == null || l.Split(' ').Contains("shows=" + look))).Select(l => l.Split(' ')[0]).ToList();
+        return Host.Look().Where(l => l.StartsWith(prefix) && l.Split(' ').Any(w => w.StartsWith("shows=" + look)) && (look == null || l.Split(' ').Contains("shows=" + look))).Select(l => l.Split(' ')[0]).ToList();
+    }
+
+    /// <summary>
+    /// Where the active object with that name stands, as "x,y" for a drag.
+    /// </summary>
+    public static string Point(string name)
+    {
+        return Seen(name).Split('(', ')')[1].Replace(" ", "");
     }
 
     public string Stars()
