@@ -22,6 +22,7 @@ public class Host
         ["BooringPuzzleLevelManager"] = BooringPuzzleScene.Build,
         ["CasperTheShopliftingGhost"] = CasperScene.Build,
         ["FishiesLevelManager"] = FishiesScene.Build,
+        ["JepuRuning"] = JepuScene.Build,
     };
 
     public bool Done { get; private set; }

@@ -175,4 +175,43 @@ public class GameTests
         }
         Assert.Equal("StarsView: answers=20 bad=2", play.Stars());
     }
+
+    static float X(string name)
+    {
+        return float.Parse(Play.Point(name).Split(',')[0], System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    [Fact]
+    public void JepuRuningRunsToTheFinishWithAWrongCardAndAFall()
+    {
+        using Play play = new Play("JepuRuning");
+        List<float> gaps = Host.Look().Where(l => l.StartsWith("ground") && l.Contains("scale=")).Select(l => l.Split(' ')[0])
+            .Select(g => X(g) + float.Parse(Play.Seen(g).Split('(', ',')[3], System.Globalization.CultureInfo.InvariantCulture) / 2).ToList();
+        List<string> heard = play.Do("wait 0.1");
+        bool wrong = false, fell = false;
+        while (!play.Host.Done)
+        {
+            fell |= heard.Contains("restart");
+            string item = Play.Sounds(heard).LastOrDefault(s => JepuScene.Items.Contains(s));
+            if (item != null)
+            {
+                play.Do("wait 1.1");
+                List<string> grown = Host.Look().Where(l => l.StartsWith("card") && !l.Contains("scale=")).ToList();
+                string card = Assert.Single(grown, l => l.EndsWith("shows=" + item)).Split(' ')[0];
+                if (!wrong)
+                {
+                    string other = grown.First(l => !l.EndsWith("shows=" + item)).Split(' ')[0];
+                    Assert.Equal(new[] { "bad" }, Play.Sounds(play.Do("click " + other, "click " + other)));
+                    wrong = true;
+                }
+                heard = play.Do("click " + card, "wait 0.1");
+                continue;
+            }
+            float gap = gaps.First(g => g > X("jepu"));
+            bool jump = gap - X("jepu") > 1 && gap - X("jepu") < 1.6 && (fell || gap != gaps[0]);
+            heard = play.Do(jump ? "key space" : "wait 0.1");
+        }
+        Assert.True(fell);
+        Assert.Equal("StarsView: answers=17 bad=2", play.Stars());
+    }
 }
