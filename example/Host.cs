@@ -23,6 +23,7 @@ public class Host
         ["CasperTheShopliftingGhost"] = CasperScene.Build,
         ["FishiesLevelManager"] = FishiesScene.Build,
         ["JepuRuning"] = JepuScene.Build,
+        ["MagicLamp"] = MagicLampScene.Build,
     };
 
     public bool Done { get; private set; }

@@ -214,4 +214,34 @@ public class GameTests
         Assert.True(fell);
         Assert.Equal("StarsView: answers=17 bad=2", play.Stars());
     }
+
+    [Fact]
+    public void MagicLampPlaysBothRoundsAndCountsOneWrongCheck()
+    {
+        using Play play = new Play("MagicLamp");
+        Color[] colours = GameObject.Find("MagicLamp").GetComponent<MagicLamp>().allColors;
+        List<string> heard = play.Do("wait 3.5");
+        bool wrong = false;
+        while (!play.Host.Done)
+        {
+            bool two = GameObject.Find("level2") != null;
+            List<string> voice = Play.Sounds(heard).Where(s => s != "good" && s != "bad" && s != "click").ToList();
+            int count = int.Parse(voice[^(two ? 3 : 2)]);
+            List<string> fitting = Enumerable.Range(1, 10).Select(i => (two ? "toy" : "thing") + i).Where(name =>
+            {
+                GameObject look = GameObject.Find(name).GetComponent<EduUtils.Visual.ObjectSequence>().CurrentChild;
+                return look.name.StartsWith(voice[^1]) && (!two || look.GetComponent<_2dxFX_Color>()._Color == colours[System.Array.IndexOf(MagicLampScene.Colours, voice[^2])]);
+            }).ToList();
+            if (!wrong)
+            {
+                play.Do("click " + fitting[0]);
+                Assert.Equal(new[] { "bad" }, Play.Sounds(play.Do("click check", "click check")));
+                Assert.Contains("shows=monkey_sad", Play.Seen("monkey"));
+                play.Do("click " + fitting[0]);
+                wrong = true;
+            }
+            heard = play.Do(fitting.Take(count).Select(f => "click " + f).Append("click check").Append("wait 6").ToArray());
+        }
+        Assert.Equal("StarsView: answers=9 bad=1", play.Stars());
+    }
 }
