@@ -69,9 +69,8 @@ public class GameTests
 
     static int CountIn(string frame, string what, string look)
     {
-        float x = float.Parse(Play.Seen(frame).Split('(', ',')[1], System.Globalization.CultureInfo.InvariantCulture);
         return Host.Look().Count(l => l.StartsWith(what + " (") && (look == null || l.EndsWith("shows=" + look))
-            && System.Math.Abs(float.Parse(l.Split('(', ',')[1], System.Globalization.CultureInfo.InvariantCulture) - x) < 2);
+            && System.Math.Abs(Play.X(l) - Play.X(Play.Seen(frame))) < 2);
     }
 
     [Fact]
@@ -92,8 +91,12 @@ public class GameTests
             string[] asked = voice.Last().Split('_');
             string level = GameObject.Find("easy") != null ? "easy_frame" : "hard_frame";
             List<string> frames = Enumerable.Range(1, 3).Select(i => level + i).ToList();
-            easyCounts.AddRange(asked.Where(a => asked.Length == 2 && asked[1] == "flower").Take(1));
-            string frame = asked.Length == 2 && asked[1] == "flower"
+            bool flowers = asked.Length == 2 && asked[1] == "flower";
+            if (flowers)
+            {
+                easyCounts.Add(asked[0]);
+            }
+            string frame = flowers
                 ? Assert.Single(frames, f => CountIn(f, "flower", null) == int.Parse(asked[0]))
                 : asked.Length == 3
                 ? Assert.Single(frames, f => CountIn(f, "balloon", null) == 1 && CountIn(f, "balloon", asked[2] + "_balloon") == 1)
@@ -176,17 +179,12 @@ public class GameTests
         Assert.Equal("StarsView: answers=20 bad=2", play.Stars());
     }
 
-    static float X(string name)
-    {
-        return float.Parse(Play.Point(name).Split(',')[0], System.Globalization.CultureInfo.InvariantCulture);
-    }
-
     [Fact]
     public void JepuRuningRunsToTheFinishWithAWrongCardAndAFall()
     {
         using Play play = new Play("JepuRuning");
         List<float> gaps = Host.Look().Where(l => l.StartsWith("ground") && l.Contains("scale=")).Select(l => l.Split(' ')[0])
-            .Select(g => X(g) + float.Parse(Play.Seen(g).Split('(', ',')[3], System.Globalization.CultureInfo.InvariantCulture) / 2).ToList();
+            .Select(g => Play.X(Play.Seen(g)) + float.Parse(Play.Seen(g).Split('(', ',')[3], System.Globalization.CultureInfo.InvariantCulture) / 2).ToList();
         List<string> heard = play.Do("wait 0.1");
         bool wrong = false, fell = false;
         while (!play.Host.Done)
@@ -207,8 +205,8 @@ public class GameTests
                 heard = play.Do("click " + card, "wait 0.1");
                 continue;
             }
-            float gap = gaps.First(g => g > X("jepu"));
-            bool jump = gap - X("jepu") > 1 && gap - X("jepu") < 1.6 && (fell || gap != gaps[0]);
+            float x = Play.X(Play.Seen("jepu")), gap = gaps.First(g => g > x);
+            bool jump = gap - x > 1 && gap - x < 1.6 && (fell || gap != gaps[0]);
             heard = play.Do(jump ? "key space" : "wait 0.1");
         }
         Assert.True(fell);

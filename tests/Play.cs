@@ -62,7 +62,7 @@ public sealed class Play : IDisposable
     /// </summary>
     public static List<string> Showing(string prefix, string look)
     {
-        return Host.Look().Where(l => l.StartsWith(prefix) && l.Split(' ').Any(w => w.StartsWith("shows=" + look)) && (look == null || l.Split(' ').Contains("shows=" + look))).Select(l => l.Split(' ')[0]).ToList();
+        return Host.Look().Where(l => l.StartsWith(prefix) && l.Split(' ').Any(w => look == null ? w.StartsWith("shows=") : w == "shows=" + look)).Select(l => l.Split(' ')[0]).ToList();
     }
 
     /// <summary>
@@ -71,6 +71,14 @@ public sealed class Play : IDisposable
     public static string Point(string name)
     {
         return Seen(name).Split('(', ')')[1].Replace(" ", "");
+    }
+
+    /// <summary>
+    /// The x of a look line's position.
+    /// </summary>
+    public static float X(string line)
+    {
+        return float.Parse(line.Split('(', ',')[1], System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public string Stars()

@@ -290,10 +290,6 @@ namespace UnityEngine
             return gameObject.GetComponent<T>();
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            return gameObject.GetComponentInChildren<T>();
-        }
     }
 
     public class Behaviour : Component
