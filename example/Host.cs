@@ -96,7 +96,7 @@ public class Host
         return true;
     }
 
-    public void Frame()
+    void Frame()
     {
         if (Done)
         {

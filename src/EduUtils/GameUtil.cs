@@ -15,14 +15,14 @@ namespace EduUtils.GameUtil
         protected List<int> blocks = new List<int>();
         protected int lastBlock;
 
-        public void Init(int min, int max, bool autoReset)
+        internal void Init(int min, int max, bool autoReset)
         {
             this.min = min;
             this.max = max;
             this.autoReset = autoReset;
         }
 
-        public virtual int Draw()
+        internal virtual int Draw()
         {
             if (!hasNumbersLeft())
             {
@@ -77,7 +77,7 @@ namespace EduUtils.GameUtil
         {
             bool drawn;
 
-            public override int Draw()
+            internal override int Draw()
             {
                 List<int> left = Enumerable.Range(min, max - min + 1).Where(n => !drawn || n != lastBlock || min == max).ToList();
                 lastBlock = left[Random.Range(0, left.Count)];
