@@ -210,6 +210,7 @@ public class GameTests
             heard = play.Do(jump ? "key space" : "wait 0.1");
         }
         Assert.True(fell);
+        Assert.Null(GameObject.Find("sunike1"));
         Assert.Equal("StarsView: answers=17 bad=2", play.Stars());
     }
 
