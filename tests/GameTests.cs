@@ -77,7 +77,8 @@ public class GameTests
     public void BooringPuzzleLevelManagerPlaysBothRoundsAndLightsTheHoveredFrame()
     {
         using Play play = new Play("BooringPuzzleLevelManager");
-        List<string> heard = play.Do("wait 1.2");
+        List<string> heard = play.Do("hover SCRIPT", "wait 1.2");
+        Assert.Empty(Host.Look().Where(l => l.Contains("_lit ")));
         foreach (string hovered in new[] { "easy_frame1", "easy_frame3" })
         {
             play.Do("hover " + hovered);
@@ -140,6 +141,7 @@ public class GameTests
     public void FishiesLevelManagerPlaysCardAndLineRoundsAndCountsAWrongCardAndAFailedLine()
     {
         using Play play = new Play("FishiesLevelManager");
+        int lineRounds = GameObject.Find("FishiesLevelManager").GetComponent<FishiesLevelManager>().levels.Length;
         List<string> heard = play.Do("wait 0.5");
         string animal = null;
         bool wrongCard = false, failedLine = false;
@@ -172,7 +174,16 @@ public class GameTests
             string paused = Play.Seen("animal");
             play.Do("wait 1");
             Assert.Equal(paused, Play.Seen("animal"));
-            heard.AddRange(play.Do("click play", "wait 3"));
+            heard.AddRange(play.Do("click play"));
+            for (int i = 0; i < 40 && !heard.Contains("level finish good"); i++)
+            {
+                heard.AddRange(play.Do("wait 0.1"));
+            }
+            if (--lineRounds == 0)
+            {
+                // A click after the last round throws in the game; the game goes on to its end.
+                play.Do("click sound");
+            }
             heard.AddRange(play.Do("wait 1.2"));
             Assert.Equal(new[] { "pick", "pick", "pick", "roundGood" }, Play.Sounds(heard).Take(4));
         }
@@ -185,8 +196,9 @@ public class GameTests
         using Play play = new Play("JepuRuning");
         List<float> gaps = Host.Look().Where(l => l.StartsWith("ground") && l.Contains("scale=")).Select(l => l.Split(' ')[0])
             .Select(g => Play.X(Play.Seen(g)) + float.Parse(Play.Seen(g).Split('(', ',')[3], System.Globalization.CultureInfo.InvariantCulture) / 2).ToList();
+        float egg = Play.X(Play.Seen("Eggs2"));
         List<string> heard = play.Do("wait 0.1");
-        bool wrong = false, fell = false;
+        bool wrong = false, fell = false, eggJump = false;
         while (!play.Host.Done)
         {
             fell |= heard.Contains("restart");
@@ -195,6 +207,7 @@ public class GameTests
             {
                 play.Do("wait 1.1");
                 List<string> grown = Host.Look().Where(l => l.StartsWith("card") && !l.Contains("scale=")).ToList();
+                Assert.All(grown, l => Assert.InRange(Play.X(l) - Play.X(Play.Seen("jepu")), -4, 4));
                 string card = Assert.Single(grown, l => l.EndsWith("shows=" + item)).Split(' ')[0];
                 if (!wrong)
                 {
@@ -206,10 +219,12 @@ public class GameTests
                 continue;
             }
             float x = Play.X(Play.Seen("jepu")), gap = gaps.First(g => g > x);
-            bool jump = gap - x > 1 && gap - x < 1.6 && (fell || gap != gaps[0]);
+            bool toEgg = !eggJump && egg - x > 2.5 && egg - x < 3;
+            eggJump |= toEgg;
+            bool jump = toEgg || gap - x > 1 && gap - x < 1.6 && (fell || gap != gaps[0]);
             heard = play.Do(jump ? "key space" : "wait 0.1");
         }
-        Assert.True(fell);
+        Assert.True(fell && eggJump);
         Assert.Null(GameObject.Find("sunike1"));
         Assert.Equal("StarsView: answers=17 bad=2", play.Stars());
     }

@@ -40,6 +40,7 @@ public static class BooringPuzzleScene
             g.transform.localScale = new Vector3(4, 4, 1);
             PuzzleFrame frame = g.AddComponent<PuzzleFrame>();
             frame.backgroundSprites = new[] { scene.Add(g.name + "_bg", x, 0, g), scene.Add(g.name + "_lit", x, 0, g) };
+            frame.backgroundSprites[1].SetActive(false);
             frame.flowers = Enumerable.Range(0, 10).Select(i => scene.Sequence("flower", x + i % 5 * 0.7f - 1.4f, i / 5 * 0.7f, new[] { "daisy", "rose", "tulip" }, g)).ToArray();
             frame.baloons = Enumerable.Range(0, 10).Select(i => scene.Sequence("balloon", x + i % 5 * 0.7f - 1.4f, i / 5 * 0.7f - 1.4f, Colours.Select(c => c + "_balloon"), g)).ToArray();
             return frame;

@@ -4,7 +4,9 @@ using EduSoft.Game;
 
 /// <summary>
 /// JepuRuning's scene: the runner jepu, ground with gaps to jump, six eggs with three answer cards
-/// each, a hedgehog, five flags, the progress bar; the finish lies past x = 264.4.
+/// each, a hedgehog, five flags, the progress bar; the finish lies past x = 264.4. Each egg's box
+/// reaches higher than the runner's jump, so that no egg is passed: the game picks an egg's cards
+/// by the count of eggs answered.
 /// </summary>
 public static class JepuScene
 {
@@ -43,6 +45,7 @@ public static class JepuScene
         for (int i = 0; i < 6; i++)
         {
             game.eggs[i] = Trigger(scene.Sequence("Eggs" + (i + 1), EggsX[i], -3.2f, Enumerable.Range(1, 8).Select(n => "egg_look" + n)).gameObject, game);
+            game.eggs[i].transform.localScale = new Vector3(1, 8, 1);
             cards[i] = Enumerable.Range(-1, 3).Select(c => scene.Sequence("card" + (i + 1) + "_" + (c + 2), EggsX[i] + c * 2, 3, Items).gameObject).ToArray();
         }
         (game.ansGr0, game.ansGr1, game.ansGr2, game.ansGr3, game.ansGr4, game.ansGr5) = (cards[0], cards[1], cards[2], cards[3], cards[4], cards[5]);

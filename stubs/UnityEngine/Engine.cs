@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (not Unity's code): the frame loop that Unity runs, driven by the
-// host with Engine.Step; messages found by reflection, Invoke and coroutines on game time.
+// host with Engine.Step; messages found by reflection, Invoke and coroutines on game time; an
+// exception from a script is printed and the game goes on.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,11 +21,11 @@ namespace UnityEngine
             Time.time += dt;
             Time.deltaTime = dt;
             Physics2D.Step(dt);
-            foreach (Component c in Live().Where(c => !c.started))
+            foreach (Component c in Live().Where(c => !c.startSent))
             {
                 if (Runs(c))
                 {
-                    c.started = true;
+                    c.startSent = true;
                     Send(c, "Start");
                 }
             }
@@ -106,7 +107,23 @@ namespace UnityEngine
                 }
                 messages[(type, message)] = method;
             }
-            method?.Invoke(c, args);
+            try
+            {
+                method?.Invoke(c, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                LogException(e.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// As Unity's console does: an exception from a script is printed on one line, and the
+        /// frame and the game go on.
+        /// </summary>
+        static void LogException(Exception e)
+        {
+            Console.WriteLine(e.GetType().Name + ": " + e.Message);
         }
 
         internal static void Schedule(MonoBehaviour owner, float due, Action action)
@@ -116,7 +133,16 @@ namespace UnityEngine
 
         internal static void Resume(MonoBehaviour owner, IEnumerator routine)
         {
-            if (owner == null || !routine.MoveNext())
+            bool more = false;
+            try
+            {
+                more = owner != null && routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                LogException(e);
+            }
+            if (!more)
             {
                 return;
             }

@@ -283,7 +283,7 @@ namespace UnityEngine
             set { gameObject.name = value; }
         }
 
-        internal bool awake, started;
+        internal bool awake, startSent;
 
         public T GetComponent<T>()
         {
