@@ -78,7 +78,7 @@ public class GameTests
     {
         using Play play = new Play("BooringPuzzleLevelManager");
         List<string> heard = play.Do("hover SCRIPT", "wait 1.2");
-        Assert.Empty(Host.Look().Where(l => l.Contains("_lit ")));
+        Assert.DoesNotContain(Host.Look(), l => l.Contains("_lit "));
         foreach (string hovered in new[] { "easy_frame1", "easy_frame3" })
         {
             play.Do("hover " + hovered);
