@@ -139,7 +139,7 @@ public class CasperTheShopliftingGhost : MonoBehaviour
 
                 Vector3 pos = target.CurrentChild.transform.position;
                 Vector3 middlePos = new Vector3(0, pos.y, 0);
-                Vector3 finishPos = new Vector3(0, -4.97f, 0);
+                Vector3 finishPos = targetPosition;
 
                 float firstDistance = Vector3.Distance(target.CurrentChild.transform.position, middlePos);
                 float secondDistance = Vector3.Distance(middlePos, finishPos);
@@ -198,8 +198,8 @@ public class CasperTheShopliftingGhost : MonoBehaviour
 
     void askQ()
     {
-        // The round limit is fixed at 5 rather than toAsk; the star total passed is 20.
-        if (asked >= 5)
+        // The round limit is toAsk; the star total passed is 20.
+        if (asked >= toAsk)
         {
             Debug.Log("end game good!");
             StarCounter.setAnswers(20, badClicks);

@@ -44,8 +44,8 @@ public class FishiesLevelManager : MonoBehaviour
     public LevelType[] types;
 
     /// <summary>
-    /// Only valid while levelIndex &lt; types.Length; the button handlers read it after the last
-    /// round too.
+    /// Only valid while levelIndex &lt; types.Length, so renderLevel and the button handlers check
+    /// that first.
     /// </summary>
     public LevelType currentLevelType
     {
@@ -102,7 +102,7 @@ public class FishiesLevelManager : MonoBehaviour
 
     private void doSoundButtonClick(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.CLICK && currentLevelType == LevelType.BOORING)
+        if (type == MouseEventType.CLICK && levelIndex < types.Length && currentLevelType == LevelType.BOORING)
         {
             // A new playback starts only when nothing is playing, so repeated presses do not
             // overlap the animal sound.
@@ -226,7 +226,7 @@ public class FishiesLevelManager : MonoBehaviour
 
     private void stopButtonClick(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.CLICK && currentLevelType == LevelType.FUN)
+        if (type == MouseEventType.CLICK && levelIndex < types.Length && currentLevelType == LevelType.FUN)
         {
             currentFunLevel.Pause();
             stopButton.SetActive(false);
@@ -237,7 +237,7 @@ public class FishiesLevelManager : MonoBehaviour
     private void restartButtonClick(GameObject target, MouseEventType type)
     {
         // canClick is cleared once the game ends so a restart cannot render past the last round.
-        if (type == MouseEventType.CLICK && currentLevelType == LevelType.FUN && canClick)
+        if (type == MouseEventType.CLICK && levelIndex < types.Length && currentLevelType == LevelType.FUN && canClick)
         {
             renderLevel();
         }
@@ -245,7 +245,7 @@ public class FishiesLevelManager : MonoBehaviour
 
     private void playButonClick(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.CLICK && currentLevelType == LevelType.FUN)
+        if (type == MouseEventType.CLICK && levelIndex < types.Length && currentLevelType == LevelType.FUN)
         {
             currentFunLevel.Play();
             stopButton.SetActive(true);

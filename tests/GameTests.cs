@@ -181,7 +181,7 @@ public class GameTests
             }
             if (--lineRounds == 0)
             {
-                // A click after the last round throws in the game; the game goes on to its end.
+                // A click in the second after the last round; the game goes on to its end.
                 play.Do("click sound");
             }
             heard.AddRange(play.Do("wait 1.2"));
