@@ -64,14 +64,11 @@ public class DwarfGame : MonoBehaviour {
             allSounds[i] = sManager.addSound(allS[i], "VOICE");
         }
 
-        GameObject rBtnGo = replayBtn;
-        MouseEventSystem mouseEvents = rBtnGo.GetOrAddComponent<MouseEventSystem>();
-        mouseEvents.MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate(replaySound);
+        replayBtn.GetOrAddComponent<MouseEventSystem>().MouseEvent += replaySound;
 
         foreach (Dwarf d in dwarfs)
         {
-            DwarfMouseEvent mouseEventTarget = d.gameObject.AddComponent<DwarfMouseEvent>();
-            mouseEventTarget.MouseEvent += new GenericMouseEvent<Dwarf>.MouseDelegate(dwarfClick);
+            d.gameObject.AddComponent<DwarfMouseEvent>().MouseEvent += dwarfClick;
         }
 
         MakeDwarfs();
@@ -114,7 +111,7 @@ public class DwarfGame : MonoBehaviour {
             // The handler is added again on every correct pick, without a matching removal in this
             // class.
             selectedDwarf.goodEffect.ResetEvent();
-            selectedDwarf.goodEffect.ParticleSystemDone += new ParticleSystemEvent.ParticlySystemDoneDelegate(goodEffectDone);
+            selectedDwarf.goodEffect.ParticleSystemDone += goodEffectDone;
 
             // Clicks stay blocked until the next question's audio finishes and Invoke calls click.
             canClick = false;
