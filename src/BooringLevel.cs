@@ -56,7 +56,7 @@ public class BooringLevel : MonoBehaviour
         {
             canClick = false;
             // The correct animal is the last drawn value, which OnEnable refreshes.
-            lastGood = (int)target.CurrentChildIndex == cardRandom.randomRule.getLastBlock() - 1;
+            lastGood = target.CurrentChildIndex == cardRandom.randomRule.getLastBlock() - 1;
             if (lastGood)
             {
                 Debug.Log("good click");

@@ -224,7 +224,7 @@ public class JepuRuning : MonoBehaviour
 
         for (int i = 0; i < allAnsGr[counter].Length; i++)
         {
-            if ((int)allAnsGr[counter][i].GetComponent<ObjectSequence>().CurrentChildIndex == corItemNr)
+            if (allAnsGr[counter][i].GetComponent<ObjectSequence>().CurrentChildIndex == corItemNr)
             {
                 Debug.Log(allAnsGr[counter][i].gameObject.GetComponent<ObjectSequence>().CurrentChild.name);
             }
@@ -252,7 +252,7 @@ public class JepuRuning : MonoBehaviour
             // length.
             Randomizer goodSoundRand = new Randomizer(goodSounds);
             int goodSoundNr = goodSoundRand.getRandom();
-            if ((int)target.GetComponent<ObjectSequence>().CurrentChildIndex == corItemNr)
+            if (target.GetComponent<ObjectSequence>().CurrentChildIndex == corItemNr)
             {
                 Debug.Log("ok");
                 sManager.Play(goodSounds[goodSoundNr]);

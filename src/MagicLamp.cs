@@ -350,7 +350,7 @@ public class MagicLamp : MonoBehaviour
         {
             sManager.Play(clickFXClip);
 
-            GameObject gobj = GameObject.Instantiate(clickEffect) as GameObject;
+            GameObject gobj = GameObject.Instantiate(clickEffect);
 
             gobj.transform.position = target.transform.position;
 
