@@ -139,10 +139,9 @@ public class CasperTheShopliftingGhost : MonoBehaviour
 
                 Vector3 pos = target.CurrentChild.transform.position;
                 Vector3 middlePos = new Vector3(0, pos.y, 0);
-                Vector3 finishPos = targetPosition;
 
                 float firstDistance = Vector3.Distance(target.CurrentChild.transform.position, middlePos);
-                float secondDistance = Vector3.Distance(middlePos, finishPos);
+                float secondDistance = Vector3.Distance(middlePos, targetPosition);
                 float totalDistance = firstDistance + secondDistance;
 
                 // Both legs together take one second, split in proportion to their lengths so the

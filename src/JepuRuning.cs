@@ -110,8 +110,7 @@ public class JepuRuning : MonoBehaviour
                 allAnsGr[i][j].transform.localScale = new Vector3(0, 0, 0);
                 allAnsGr[i][j].AddComponent<MouseEventSystem>().MouseEvent += checkItem;
             }
-            int rand = eggColorRand.getRandom();
-            eggs[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)rand;
+            eggs[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)eggColorRand.getRandom();
         }
 
         grounds = groundHolder.GetComponentsInChildren<Collider2D>();

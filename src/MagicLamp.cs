@@ -234,9 +234,7 @@ public class MagicLamp : MonoBehaviour
                 {
                     Randomizer funsomerand = new Randomizer(3, 8);
 
-                    int somerand = funsomerand.getRandom();
-
-                    frames.Add(somerand);
+                    frames.Add(funsomerand.getRandom());
                 }
                 else
                 {
@@ -252,9 +250,7 @@ public class MagicLamp : MonoBehaviour
                 {
                     Randomizer funsomerand = new Randomizer(3, 8, false);
 
-                    int somerand = funsomerand.getRandom();
-
-                    frames.Add(somerand);
+                    frames.Add(funsomerand.getRandom());
                 }
                 else
                 {
@@ -278,9 +274,7 @@ public class MagicLamp : MonoBehaviour
                 {
                     Randomizer funsomerand = new Randomizer(3, 8,false);
 
-                    int somerand = funsomerand.getRandom();
-
-                    frames.Add(somerand);
+                    frames.Add(funsomerand.getRandom());
                 }
                 else
                 {

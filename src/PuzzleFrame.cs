@@ -65,8 +65,7 @@ public class PuzzleFrame : MonoBehaviour
                 array[i].CurrentChildIndex = (uint)(color);
             }
         }
-        int length = activeElements.Count;
-        Debug.Log(length + " ActiveElement Count");
+        Debug.Log(activeElements.Count + " ActiveElement Count");
     }
 
     /// <summary>
