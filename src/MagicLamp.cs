@@ -232,9 +232,9 @@ public class MagicLamp : MonoBehaviour
                 // from 3 to 8, and the check treats any frame of 3 or more as a match.
                 if (corObj == 3)
                 {
-                    Randomizer funsomerand = new Randomizer(3, 8);
+                    Randomizer groupFrameRand = new Randomizer(3, 8);
 
-                    frames.Add(funsomerand.getRandom());
+                    frames.Add(groupFrameRand.getRandom());
                 }
                 else
                 {
@@ -248,9 +248,9 @@ public class MagicLamp : MonoBehaviour
             {
                 if (corObj == 3)
                 {
-                    Randomizer funsomerand = new Randomizer(3, 8, false);
+                    Randomizer groupFrameRand = new Randomizer(3, 8, false);
 
-                    frames.Add(funsomerand.getRandom());
+                    frames.Add(groupFrameRand.getRandom());
                 }
                 else
                 {
@@ -259,26 +259,26 @@ public class MagicLamp : MonoBehaviour
             }
             Randomizer otherRand = new Randomizer(0, 3);
 
-            int corObj2 = otherRand.getRandom();
+            int otherObj = otherRand.getRandom();
 
             // Redraws until the filler type differs from the asked one, so only the first same
             // items match.
-            while (corObj2 == corObj)
+            while (otherObj == corObj)
             {
-                corObj2 = otherRand.getRandom();
+                otherObj = otherRand.getRandom();
             }
 
             for (int i = same; i < lvl1Objects.Length; i++)
             {
-                if (corObj2 == 3)
+                if (otherObj == 3)
                 {
-                    Randomizer funsomerand = new Randomizer(3, 8,false);
+                    Randomizer groupFrameRand = new Randomizer(3, 8,false);
 
-                    frames.Add(funsomerand.getRandom());
+                    frames.Add(groupFrameRand.getRandom());
                 }
                 else
                 {
-                    frames.Add(corObj2);
+                    frames.Add(otherObj);
                 }
             }
         }
@@ -594,7 +594,7 @@ public class MagicLamp : MonoBehaviour
         {
             Randomizer objRand2 = new Randomizer(0, 2);
 
-            int corObj2 = objRand2.getRandom();
+            int otherObj = objRand2.getRandom();
 
 
             for (int i = 0; i < lvl2Objects.Length; i++)
@@ -607,11 +607,11 @@ public class MagicLamp : MonoBehaviour
                 {
                     // Loops until the filler type differs from the asked one; it is drawn only
                     // when the first non-matching slot is filled.
-                    while(corObj2 == corObj)
+                    while(otherObj == corObj)
                     {
-                        corObj2 = objRand2.getRandom();
+                        otherObj = objRand2.getRandom();
                     }
-                    frames.Add(corObj2);
+                    frames.Add(otherObj);
                 }
             }
 
@@ -629,11 +629,11 @@ public class MagicLamp : MonoBehaviour
         {
 
 
-            List<int> frames2 = new List<int>();
+            List<int> colors = new List<int>();
 
             Randomizer colorRand2 = new Randomizer(0, 6);
 
-            int someOtherCorColor = colorRand2.getRandom();
+            int otherColor = colorRand2.getRandom();
 
             for (int i = 0; i < lvl2Objects.Length; i++)
             {
@@ -641,26 +641,26 @@ public class MagicLamp : MonoBehaviour
 
                 if (i < same)
                 {
-                    frames2.Add(corColorNr);
+                    colors.Add(corColorNr);
 
                 }
                 else
                 {
                     // Redraws the filler colour until it differs from the asked colour.
-                    while (someOtherCorColor == corColorNr)
+                    while (otherColor == corColorNr)
                     {
-                        someOtherCorColor = colorRand2.getRandom();
+                        otherColor = colorRand2.getRandom();
                     }
-                    frames2.Add(someOtherCorColor);
+                    colors.Add(otherColor);
 
                 }
             }
 
-            ArrayUtils.randomizeList(ref frames2);
+            ArrayUtils.randomizeList(ref colors);
 
             for (int i = 0; i < lvl2Objects.Length; i++)
             {
-                lvl2Objects[i].GetComponent<EduUtils.Visual.ObjectSequence>().CurrentChild.GetComponentInChildren<_2dxFX_Color>()._Color = allColors[frames2[i]];
+                lvl2Objects[i].GetComponent<EduUtils.Visual.ObjectSequence>().CurrentChild.GetComponentInChildren<_2dxFX_Color>()._Color = allColors[colors[i]];
             }
         }
 
