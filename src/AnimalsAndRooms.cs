@@ -184,8 +184,8 @@ public class AnimalsAndRooms : MonoBehaviour
 
         Randomizer rng = new Randomizer(0, 10);
 
-        var toP = new List<int>();
-        toP.Add(corAnimNr);
+        var shownNrs = new List<int>();
+        shownNrs.Add(corAnimNr);
         // Re-draws until three entries differ from the answer; distractors may repeat each other.
         for(int i =0;i<3;i++)
         {
@@ -195,16 +195,16 @@ public class AnimalsAndRooms : MonoBehaviour
                 i--;
             }else
             {
-                toP.Add(nr);
+                shownNrs.Add(nr);
             }
         }
-        toP.randomizeList();
+        shownNrs.randomizeList();
         for(int i =0;i<lvl1Btns.Length;i++)
         {
-            lvl1Btns[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)toP[i];
+            lvl1Btns[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)shownNrs[i];
         }
         Debug.Log(corAnimNr);
-        toP.printList();
+        shownNrs.printList();
 
         Invoke("click", sManager.Play(soundsLvl1[corAnimNr]).Sound.Length);
     }
@@ -300,25 +300,25 @@ public class AnimalsAndRooms : MonoBehaviour
         clickedAlready = new List<GameObject>();
         Randomizer rng = new Randomizer(0, 11);
 
-        var toP = new List<int>();
+        var shownNrs = new List<int>();
 
-        var tempToA = toAskLvl2.getRandom();
+        var pairNr = toAskLvl2.getRandom();
         Randomizer randDir = new Randomizer(0, 1);
         // Either member of the pair can be the answer, and the other member is always shown beside
         // it as a close distractor.
         if (randDir.getRandom() == 0)
         {
-            corAnimNr = animToAskLvl2[tempToA];
+            corAnimNr = animToAskLvl2[pairNr];
 
-            toP.Add(corAnimNr + 1);
+            shownNrs.Add(corAnimNr + 1);
         }
         else
         {
-            corAnimNr = animToAskLvl2[tempToA] + 1;
+            corAnimNr = animToAskLvl2[pairNr] + 1;
 
-            toP.Add(corAnimNr - 1);
+            shownNrs.Add(corAnimNr - 1);
         }
-        toP.Add(corAnimNr);
+        shownNrs.Add(corAnimNr);
         for (int i = 0; i < 2; i++)
         {
             var nr = rng.getRandom();
@@ -330,16 +330,16 @@ public class AnimalsAndRooms : MonoBehaviour
             }
             else
             {
-                toP.Add(nr);
+                shownNrs.Add(nr);
             }
         }
-        toP.randomizeList();
+        shownNrs.randomizeList();
         for (int i = 0; i < lvl2Btns.Length; i++)
         {
-            lvl2Btns[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)toP[i];
+            lvl2Btns[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)shownNrs[i];
         }
         Debug.Log(corAnimNr);
-        toP.printList();
+        shownNrs.printList();
 
         Invoke("click", sManager.Play(soundsLvl2[corAnimNr]).Sound.Length);
     }
@@ -475,8 +475,8 @@ public class AnimalsAndRooms : MonoBehaviour
         
         Randomizer rng = new Randomizer(0, 7);
 
-        var toP = new List<int>();
-        toP.Add(corAnimNr);
+        var shownNrs = new List<int>();
+        shownNrs.Add(corAnimNr);
         // Distractors come from 0..7, the same range as objRand.
         for (int i = 0; i < 3; i++)
         {
@@ -487,16 +487,16 @@ public class AnimalsAndRooms : MonoBehaviour
             }
             else
             {
-                toP.Add(nr);
+                shownNrs.Add(nr);
             }
         }
-        toP.randomizeList();
+        shownNrs.randomizeList();
         for (int i = 0; i < lvl3Btns.Length; i++)
         {
-            lvl3Btns[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)toP[i];
+            lvl3Btns[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)shownNrs[i];
         }
         Debug.Log(corAnimNr);
-        toP.printList();
+        shownNrs.printList();
 
 
         Invoke("click", sManager.Play(soundsLvl3[corAnimNr]).Sound.Length);
