@@ -238,9 +238,9 @@ public class BooringPuzzleLevel : MonoBehaviour
 
             Debug.Log("asking for: " + askedFrame.activeElements.Count + "_" + askedFrame.activeElements[0].gameObject.name);
             sManager.getLayerByName("VOICE").getSoundByName(askedFrame.activeElements.Count + "_" + askedFrame.activeElements[0].gameObject.name).Play();
-            SoundClip bg = sManager.getLayerByName("VOICE").getSoundByName(askedFrame.activeElements.Count + "_" + askedFrame.activeElements[0].gameObject.name);
+            SoundClip askedClip = sManager.getLayerByName("VOICE").getSoundByName(askedFrame.activeElements.Count + "_" + askedFrame.activeElements[0].gameObject.name);
             // Clicks unlock only after the spoken question has finished.
-            Invoke("click", bg.Length);
+            Invoke("click", askedClip.Length);
         } else {
             //hard levels
             int count = countRandom.getRandom();
@@ -318,8 +318,8 @@ public class BooringPuzzleLevel : MonoBehaviour
             if (askedFrame.activeElements.Count == 1) {
                 Debug.Log("asking for: " + askedFrame.activeElements.Count + "_" + askedFrame.activeElements[0].gameObject.name + "_" + askedFrame.activeElements[0].CurrentChild.name.Split('_')[0]);
                 sManager.getLayerByName("VOICE").getSoundByName(askedFrame.activeElements.Count +  "_" + askedFrame.activeElements[0].gameObject.name + "_" + askedFrame.activeElements[0].CurrentChild.name.Split('_')[0]).Play();
-                SoundClip bg = sManager.getLayerByName("VOICE").getSoundByName(askedFrame.activeElements.Count + "_" + askedFrame.activeElements[0].gameObject.name + "_" + askedFrame.activeElements[0].CurrentChild.name.Split('_')[0]);
-                Invoke("click", bg.Length);
+                SoundClip askedClip = sManager.getLayerByName("VOICE").getSoundByName(askedFrame.activeElements.Count + "_" + askedFrame.activeElements[0].gameObject.name + "_" + askedFrame.activeElements[0].CurrentChild.name.Split('_')[0]);
+                Invoke("click", askedClip.Length);
             } else {
                 Debug.Log("asking for: " + askedFrame.activeElements.Count + ", " + askedFrame.activeElements[0].CurrentChild.name.Split('_')[0] + "_" + askedFrame.activeElements[0].gameObject.name);
 

@@ -117,7 +117,7 @@ public class CasperTheShopliftingGhost : MonoBehaviour
             // goodSounds and badSounds are indexed with the same draw, so badSounds needs at least
             // as many clips as goodSounds.
             Randomizer soundRandom = new Randomizer(goodSounds);
-            var curRClick = soundRandom.getRandom();
+            var soundNr = soundRandom.getRandom();
             if (target.CurrentChild.name == this.text.CurrentChild.name)
             {
                 // Each basketed item is drawn above the previous ones, so the stack shows the
@@ -130,7 +130,7 @@ public class CasperTheShopliftingGhost : MonoBehaviour
                 if (curSound != null)
                     curSound.Stop();
 
-                sManager.Play(goodSounds[curRClick]).SoundComplete += this.doSoundEvent;
+                sManager.Play(goodSounds[soundNr]).SoundComplete += this.doSoundEvent;
                 // Input stays off until the cheer finishes; doSoundEvent then starts the next
                 // question.
                 canClick = false;
@@ -170,7 +170,7 @@ public class CasperTheShopliftingGhost : MonoBehaviour
                     if (curSound != null)
                         curSound.Stop();
                     badClicks++;
-                    sManager.Play(badSounds[curRClick]);
+                    sManager.Play(badSounds[soundNr]);
                     badClicksList.Add(target);
                 }
             }

@@ -186,8 +186,8 @@ public class JepuRuning : MonoBehaviour
         curEgg.GetComponent<BoxCollider2D>().enabled = false;
         jepu.gameObject.GetComponent<Rigidbody2D>().isKinematic = true;
         // The egg's index in eggs picks its height in jepuY; both arrays must keep the same order.
-        int sum = System.Array.IndexOf(eggs, curEgg);
-        jepu.gameObject.transform.position = new Vector3(jepu.gameObject.transform.position.x, jepuY[sum], 0);
+        int eggIndex = System.Array.IndexOf(eggs, curEgg);
+        jepu.gameObject.transform.position = new Vector3(jepu.gameObject.transform.position.x, jepuY[eggIndex], 0);
         currentEggStop = curEgg;
         Invoke("putQ", .5f);
     }
