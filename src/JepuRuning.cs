@@ -107,7 +107,7 @@ public class JepuRuning : MonoBehaviour
         {
             for (int j = 0; j < allAnsGr[i].Length; j++)
             {
-                allAnsGr[i][j].transform.localScale = new Vector3(0, 0, 0);
+                allAnsGr[i][j].transform.localScale = Vector3.zero;
                 allAnsGr[i][j].AddComponent<MouseEventSystem>().MouseEvent += checkItem;
             }
             eggs[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)eggColorRand.getRandom();
@@ -256,10 +256,10 @@ public class JepuRuning : MonoBehaviour
                 Debug.Log("ok");
                 sManager.Play(goodSounds[goodSoundNr]);
                 Instantiate(goodEffect).transform.position = eggs[counter].transform.position;
-                eggs[counter].transform.DOScale(new Vector3(0, 0, 0), .05f).SetEase(Ease.Linear);
+                eggs[counter].transform.DOScale(Vector3.zero, .05f).SetEase(Ease.Linear);
                 for (int i = 0; i < allAnsGr[counter].Length; i++)
                 {
-                    allAnsGr[counter][i].transform.DOScale(new Vector3(0, 0, 0), .05f).SetEase(Ease.Linear).SetDelay(.05f * i);
+                    allAnsGr[counter][i].transform.DOScale(Vector3.zero, .05f).SetEase(Ease.Linear).SetDelay(.05f * i);
                 }
                 jepu.Play("idle_question_jepu");
                 // counter moves to the next egg's cards at once, while the run resumes a second
@@ -366,9 +366,9 @@ public class JepuRuning : MonoBehaviour
             }
             else
             {
-                if (jepu.gameObject.transform.position.x > flags[4].transform.position.x)
+                if (jepu.gameObject.transform.position.x > flags[i].transform.position.x)
                 {
-                    jepu.transform.position = new Vector3(flags[4].transform.position.x, -3.17f, 0);
+                    jepu.transform.position = new Vector3(flags[i].transform.position.x, -3.17f, 0);
                     dead = false;
                     canJump = true;
                     continueTravel();

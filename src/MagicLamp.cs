@@ -174,7 +174,7 @@ public class MagicLamp : MonoBehaviour
 
     void doGameLvl1()
     {
-        smoke.transform.localScale = new Vector3(0, 0, 0);
+        smoke.transform.localScale = Vector3.zero;
 
         for (int i = 0; i < levels.Length; i++)
         {
@@ -183,7 +183,7 @@ public class MagicLamp : MonoBehaviour
 
         for (int i = 0; i < lvl1Objects.Length; i++)
         {
-            lvl1Objects[i].transform.localScale = new Vector3(0, 0, 0);
+            lvl1Objects[i].transform.localScale = Vector3.zero;
             lvl1Objects[i].AddComponent<EduUtils.Events.MouseEventSystem>().MouseEvent += selector;
             initPos[i] = lvl1Objects[i].transform.position;
 
@@ -456,7 +456,7 @@ public class MagicLamp : MonoBehaviour
                         Debug.Log("next level");
 
                         Invoke("scaleItDown", 0.4f);
-                        smoke.transform.DOScale(new Vector3(0, 0, 0), 0.5f).SetEase(Ease.Linear).SetDelay(1);
+                        smoke.transform.DOScale(Vector3.zero, 0.5f).SetEase(Ease.Linear).SetDelay(1);
 
                         Invoke("doGameLvl2", 1.5f);
                         return;
@@ -512,7 +512,7 @@ public class MagicLamp : MonoBehaviour
     {
         for (int i = 0; i < lvl1Objects.Length; i++)
         {
-            lvl1Objects[i].transform.DOScale(new Vector3(0, 0, 0), 0.3f).SetEase(Ease.Linear).SetDelay(0.05f * i);
+            lvl1Objects[i].transform.DOScale(Vector3.zero, 0.3f).SetEase(Ease.Linear).SetDelay(0.05f * i);
         }
     }
 
@@ -520,7 +520,7 @@ public class MagicLamp : MonoBehaviour
     {
         for (int i = 0; i < lvl2Objects.Length; i++)
         {
-            lvl2Objects[i].transform.DOScale(new Vector3(0, 0, 0), 0.3f).SetEase(Ease.Linear).SetDelay(0.05f * i);
+            lvl2Objects[i].transform.DOScale(Vector3.zero, 0.3f).SetEase(Ease.Linear).SetDelay(0.05f * i);
         }
     }
 
@@ -537,7 +537,7 @@ public class MagicLamp : MonoBehaviour
             // arrays.
             initPos[i] = lvl2Objects[i].transform.position;
 
-            lvl2Objects[i].transform.localScale = new Vector3(0, 0, 0);
+            lvl2Objects[i].transform.localScale = Vector3.zero;
             
             // Round one's handlers are detached so hidden round-one items cannot feed the shared
             // selection list.
